@@ -1,0 +1,36 @@
+using NetPowerTools.Mvvm;
+using Notepad.Properties;
+
+namespace Notepad.ViewModels
+{
+    internal sealed class UploadPromptViewModel : ViewModelBase
+    {
+        public UploadPromptViewModel()
+        {
+            UploadCommand = new RelayCommand(Upload);
+            CloseCommand = new RelayCommand(Close);
+        }
+
+        public RelayCommand UploadCommand { get; }
+        public RelayCommand CloseCommand { get; }
+
+        public bool NotPromptUpload
+        {
+            get => Settings.Default.NotPromptUpload;
+            set
+            {
+                Settings.Default.NotPromptUpload = value;
+                Settings.Default.Save();
+                RaisePropertyChanged();
+            }
+        }
+
+        private void Upload()
+        {
+            CloseAction?.Invoke(true);
+            TitleBarViewModel.BatchUpload();
+        }
+
+        private void Close() => CloseAction?.Invoke(false);
+    }
+}
