@@ -27,21 +27,17 @@ namespace Notepad.Models
 
         public static void SwitchTo(string languageName)
         {
-            var uriStr = string.Format("../Resources/Languages/{0}.xaml", languageName);
-            Application.Current.Resources.MergedDictionaries[0].Source = new Uri(uriStr, UriKind.Relative);
+            //字典、记录设置与区域代码
+            Modes.LanguageHelper.SwitchTo(languageName);
 
             //内置子模块语言同步切换
             PayManager.SwitchLanguage(languageName);
             CommonHelper.SwitchLanguage(languageName);
-
-            //记录设置
-            Settings.Default.Language = languageName;
-            Settings.Default.Save();
         }
 
         public static void InitLanguage()
         {
-            string culture = Settings.Default.Language;
+            string culture = Modes.ConfigHelper.Language;
             if (string.IsNullOrWhiteSpace(culture))
             {
                 culture = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using NetPowerTools.Helpers;
+using Helpers;
 
 namespace Notepad.Models
 {
@@ -19,7 +20,7 @@ namespace Notepad.Models
             string path = dirPath + @"\uploaded.ini";
             if (File.Exists(path))
             {
-                var encoding = EncodingHelper.GetEncoding(path);
+                var encoding = EncodingType.GetType(path);
                 foreach (var item in File.ReadAllLines(path, encoding))
                 {
                     if (string.IsNullOrWhiteSpace(item))
@@ -48,7 +49,7 @@ namespace Notepad.Models
                 var encoding = Encoding.Default;
                 if (File.Exists(path))
                 {
-                    encoding = EncodingHelper.GetEncoding(path);
+                    encoding = EncodingType.GetType(path);
                 }
                 File.WriteAllLines(path, names, encoding);
             }

@@ -15,6 +15,8 @@ namespace Notepad.Modes
 
         public static string Language { get => ReadValue("Language"); set => WriteValue("Language", value); }
 
+        public static bool NotPromptUpload { get => ReadValue("NotPromptUpload") == bool.TrueString; set => WriteValue("NotPromptUpload", value.ToString()); }
+
         public static string EncryptionPassword
         {
             get

@@ -64,10 +64,8 @@ namespace Notepad.ViewModels {
         private void Confirm() {
             CloseAction?.Invoke(true);
 
-            var settings = Settings.Default;
-            settings.EncryptionPassword = InputPassword;
-            settings.EncryptionPasswordPrompt = PasswordPrompt;
-            settings.Save();
+            Modes.ConfigHelper.EncryptionPassword = InputPassword;
+            Modes.ConfigHelper.EncryptionPasswordPrompt = PasswordPrompt;
         }
     }
 }

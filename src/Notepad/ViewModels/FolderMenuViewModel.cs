@@ -33,8 +33,7 @@ namespace Notepad.ViewModels {
         /// <param name="list">CommandParameter 参数</param>
         private void Delete(ListBox list) {
             if (list.SelectedItem is FolderItemViewModel folderItem) {
-                var messageView = new DeleteMessageView() { IsRemoveFolder = true };
-                if (messageView.ShowDialog().Value) {
+                if (DeleteMsgBox.Show(Application.Current.MainWindow, (string)Application.Current.FindResource("RemoveFolderTitle"), (string)Application.Current.FindResource("RemoveFolderDescription"))) {
                     ((System.Collections.ObjectModel.ObservableCollection<FolderItemViewModel>)list.ItemsSource).Remove(folderItem);
 
                     if (folderItem.IsLocal) {

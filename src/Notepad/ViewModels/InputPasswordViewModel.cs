@@ -25,7 +25,7 @@ namespace Notepad.ViewModels {
 
         public RelayCommand RestoreCommand { get; }
 
-        public string PasswordPrompt => Settings.Default.EncryptionPasswordPrompt;
+        public string PasswordPrompt => Modes.ConfigHelper.EncryptionPasswordPrompt;
 
         public string InputPassword {
             get => inputPassword;
@@ -52,7 +52,7 @@ namespace Notepad.ViewModels {
         }
 
         private void Confirm() {
-            var v = InputPassword == Settings.Default.EncryptionPassword;
+            var v = InputPassword == Modes.ConfigHelper.EncryptionPassword;
             if (!confirmClicked) {
                 FirstError = !v;
             } else {

@@ -223,7 +223,7 @@ namespace Notepad.ViewModels
                 return true;
 
             bool res;
-            if (string.IsNullOrEmpty(Settings.Default.EncryptionPassword))
+            if (string.IsNullOrEmpty(Modes.ConfigHelper.EncryptionPassword))
                 res = new CreatePasswordView().ShowDialog().Value;
             else res = new InputPasswordView().ShowDialog().Value;
             EncrytionOpened = res;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using NetPowerTools.Helpers;
+using Helpers;
 using NetPowerTools.Mvvm;
 using Notepad.Models;
 using Notepad.Views;
@@ -68,12 +69,8 @@ namespace Notepad.ViewModels
                 // A note outside the bin is moved into the bin. A note already in the bin is
                 // deleted for good.
                 bool isRecycleBin = note.DirName.Equals(".RecycleBin", System.StringComparison.OrdinalIgnoreCase);
-                var content = new DeleteMessageView
-                {
-                    IsRemoveNote = !isRecycleBin,
-                    IsDeleteNote = isRecycleBin,
-                };
-                if (content.ShowDialog().Value)
+                var key = isRecycleBin ? "DeleteNote" : "RemoveNote";
+                if (DeleteMsgBox.Show(Application.Current.MainWindow, (string)Application.Current.FindResource(key + "Title"), (string)Application.Current.FindResource(key + "Description")))
                 {
                     ((ObservableCollection<NoteItemViewModel>)ListBox.ItemsSource).Remove(note);
 

@@ -19,7 +19,7 @@ namespace Notepad.ViewModels
 
         private void ShowAboutUs()
         {
-            new AboutUsView().ShowDialog();
+            new AboutWindow().ShowDialog();
         }
     }
 }

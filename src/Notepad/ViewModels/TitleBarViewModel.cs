@@ -7,7 +7,7 @@ using Notepad.Properties;
 using Notepad.Views;
 using System;
 using System.Windows;
-using static Notepad.NotepadHelper;
+using Helpers;
 
 namespace Notepad.ViewModels
 {

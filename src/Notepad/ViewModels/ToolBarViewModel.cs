@@ -1,4 +1,3 @@
-using NetPowerCommon.Helpers;
 using NetPowerTools.Mvvm;
 using Notepad.Models;
 using Notepad.Properties;
@@ -11,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using static Notepad.NotepadHelper;
 
 namespace Notepad.ViewModels
 {
@@ -270,6 +268,23 @@ namespace Notepad.ViewModels
                         break;
                 }
             }
+        }
+
+        /// <summary>
+        /// 光标所在处最近的T类型元素, 没有编辑器或没有该元素时为null
+        /// </summary>
+        private T FindSelectedElement<T>() where T : TextElement
+        {
+            var parent = RichTextBox?.Selection.Start.Parent;
+            while (parent is TextElement element)
+            {
+                if (element is T found)
+                {
+                    return found;
+                }
+                parent = element.Parent;
+            }
+            return null;
         }
 
         /// <summary>

@@ -16,11 +16,10 @@ namespace Notepad.ViewModels
 
         public bool NotPromptUpload
         {
-            get => Settings.Default.NotPromptUpload;
+            get => Modes.ConfigHelper.NotPromptUpload;
             set
             {
-                Settings.Default.NotPromptUpload = value;
-                Settings.Default.Save();
+                Modes.ConfigHelper.NotPromptUpload = value;
                 RaisePropertyChanged();
             }
         }

@@ -25,7 +25,7 @@ namespace Notepad.Views {
 
             Opened += (sender, e) => {
                 UpdateDefaultStyle();
-                var language = Settings.Default.Language;
+                var language = Modes.ConfigHelper.Language;
                 foreach (MenuItem item in languageMenuItem.Items) {
                     item.IsChecked = item.CommandParameter.Equals(language);
                 }

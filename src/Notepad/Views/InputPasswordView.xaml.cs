@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Input;
+using NetPowerTools.Mvvm;
+
+namespace Notepad.Views {
+    /// <summary>
+    /// InputPasswordView.xaml 的交互逻辑
+    /// </summary>
+    public sealed partial class InputPasswordView : Window {
+        public InputPasswordView() {
+            InitializeComponent();
+            Owner = Application.Current.MainWindow;
+            Loaded += ((ViewModelBase)DataContext).Loaded;
+        }
+
+        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e) {
+            base.OnMouseLeftButtonDown(e);
+            DragMove();
+        }
+    }
+}
