@@ -10,6 +10,7 @@ namespace Notepad.Tests
     /// <summary>
     /// The pinned and uploaded lists kept beside the notes, and the upload prompt's setting.
     /// </summary>
+    [Collection("config.xml")]
     public class NoteListsTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "notes" + Guid.NewGuid().ToString("N"));

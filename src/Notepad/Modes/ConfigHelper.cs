@@ -8,7 +8,7 @@ namespace Notepad.Modes
 {
     internal class ConfigHelper
     {
-        private const string EncryptionKey = "EVLETECNote";
+        private const string EncryptionKey = "EVLETECN";
         private static readonly string ConfigPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"WMNotepad\config.xml");
 
         #region Property
