@@ -11,7 +11,7 @@ namespace NetPowerTools.Web
         {
             if (address.IsFile)
             {
-                address = new Uri(address.GetLeftPart(UriPartial.Path));
+                address = new Uri(address.OriginalString.Split('?')[0]);
             }
             return base.GetWebRequest(address);
         }
