@@ -43,9 +43,11 @@ namespace NetPowerCommon.Models
 
     public static class PackageHelper
     {
-        private static string EntryPath => (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).Location;
+        private static Assembly Entry => Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
 
-        public static string CurrentVersion => (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version.ToString();
+        private static string EntryPath => Entry.Location;
+
+        public static string CurrentVersion => Entry.GetName().Version.ToString();
 
         public static DateTime FirstInstallTime => File.GetCreationTime(EntryPath);
 
