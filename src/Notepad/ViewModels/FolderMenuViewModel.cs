@@ -39,6 +39,7 @@ namespace Notepad.ViewModels {
                     if (folderItem.IsLocal) {
                         LocalHelper.RemoveFolder(folderItem.FolderName);
                     } else {
+                        folderItem.RenamingName = LocalHelper.RecycleBinDirName;
                         FolderItemViewModel.MoveCloudNotes(folderItem);
                     }
                 }
