@@ -47,9 +47,11 @@ namespace Notepad.Tests
             Assert.Equal(new[] { "Note1", "Note2" }, CloudHelper.LoadNoteNames("Diary"));
             Assert.False(CloudHelper.UploadNote(Path.Combine(localDir, "Missing.xaml")));
 
-            // A user signed in another way is keyed by display name, and sees none of these.
+            // A user signed in another way is keyed by display name.
             PayManager.CurrentUser = new UserInfo { LoginWay = LoginWay.WeChat, UserID = "user1", DisplayName = "Someone" };
             Assert.Empty(CloudHelper.LoadFolderNames());
+            PayManager.CurrentUser = new UserInfo { LoginWay = LoginWay.WeChat, UserID = "user2", DisplayName = "user1" };
+            Assert.Equal(new[] { "Diary" }, CloudHelper.LoadFolderNames());
         }
 
         [Fact]
@@ -70,6 +72,11 @@ namespace Notepad.Tests
             Assert.True(CloudHelper.DeleteNote("Work", "Note2"));
             Assert.False(CloudHelper.DeleteNote("Work", "Note2"));
             Assert.Equal(new[] { "Renamed" }, CloudHelper.LoadNoteNames("Work"));
+
+            // A deleted cloud notebook's notes go to the cloud bin.
+            CloudHelper.MoveNotes("Work", ".RecycleBin", new System.Collections.Generic.List<string> { "Renamed" });
+            Assert.Equal(new[] { ".RecycleBin" }, CloudHelper.LoadFolderNames());
+            Assert.Equal(new[] { "Renamed" }, CloudHelper.LoadNoteNames(".RecycleBin"));
         }
     }
 }
