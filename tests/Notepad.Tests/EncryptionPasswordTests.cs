@@ -40,5 +40,12 @@ namespace Notepad.Tests
             Assert.False(input.LastError);
             Assert.True(accepted);
         }
+
+        [Fact]
+        public void AesTextDecryptsWithTheIvItWasEncryptedWith()
+        {
+            var cipherText = Notepad.Models.EncryptHelper.AESEncrypt("a note", "open sesame", "short iv");
+            Assert.Equal("a note", Notepad.Models.EncryptHelper.AESDecrypt(cipherText, "open sesame", "short iv"));
+        }
     }
 }

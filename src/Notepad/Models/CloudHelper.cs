@@ -83,6 +83,7 @@ namespace Notepad.Models
         /// <summary>
         /// 从云服务器下载笔记的文本数据
         /// </summary>
+        /// <returns>笔记文档，下载或读取失败时为 null</returns>
         public static FlowDocument DownloadNote(string cloudDirName, string noteName)
         {
             var key = string.Format(KeyFormat, RootDirName, cloudDirName, noteName);
@@ -102,7 +103,7 @@ namespace Notepad.Models
             }
             catch (Exception)
             {
-                doc = new FlowDocument();
+                doc = null;
             }
 
             return doc;

@@ -58,7 +58,7 @@ namespace Notepad.Models
             Array.Copy(pwdBytes, keyBytes, len);
             rijndaelCipher.Key = keyBytes;
             byte[] ivBytes = Encoding.UTF8.GetBytes(iv);
-            rijndaelCipher.IV = ivBytes;
+            rijndaelCipher.IV = ivBytes.Length == 16 ? ivBytes : new byte[16];
             ICryptoTransform transform = rijndaelCipher.CreateDecryptor();
             byte[] plainText = transform.TransformFinalBlock(encryptedData, 0, encryptedData.Length);
             return Encoding.UTF8.GetString(plainText);

@@ -68,8 +68,8 @@ namespace Notepad.Models
                 return document;
             }
 
-            // Any load failure is swallowed. The caller gets the empty, default-styled document,
-            // and the file on disk is left as it was.
+            // A load failure returns null, so that no caller takes the unread note for an empty
+            // one and saves over the file.
             try
             {
                 var textRange = new TextRange(document.ContentStart, document.ContentEnd);
@@ -82,7 +82,7 @@ namespace Notepad.Models
             }
             catch
             {
-
+                return null;
             }
 
 
@@ -91,6 +91,8 @@ namespace Notepad.Models
 
         public static void SaveXamlDocument(FlowDocument document, string filePath)
         {
+            // A note whose document could not be loaded has nothing to write.
+            if (document == null) return;
             Directory.CreateDirectory(Path.GetDirectoryName(filePath));
             using (var fileStream = File.Create(filePath))
             {

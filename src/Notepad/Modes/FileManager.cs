@@ -117,7 +117,7 @@ namespace Notepad.Modes
         /// 读取Xaml文件
         /// </summary>
         /// <param name="filePath">文件路径</param>
-        /// <returns>Xaml文本流对象</returns>
+        /// <returns>Xaml文本流对象，读取失败时为 null</returns>
         public static FlowDocument LoadXamlDocument(string filePath)
         {
             FlowDocument document = new FlowDocument { LineHeight = 1 };
@@ -150,7 +150,7 @@ namespace Notepad.Modes
                 {
                     throw;
                 }
-                return document;
+                return null;
             }
             return document;
         }
@@ -160,7 +160,8 @@ namespace Notepad.Modes
         /// </summary>
         /// <param name="document">文本流</param>
         /// <param name="filePath">文件路径</param>
-        public static void SaveXamlDocument(FlowDocument document, string filePath)
+        /// <returns>保存成功返回 true，失败返回 false</returns>
+        public static bool SaveXamlDocument(FlowDocument document, string filePath)
         {
             try
             {
@@ -172,6 +173,7 @@ namespace Notepad.Modes
                     textRange.Save(stream, DataFormats.XamlPackage);
                     stream.Flush();
                 }
+                return true;
             }
             catch (Exception)
             {
@@ -179,6 +181,7 @@ namespace Notepad.Modes
                 {
                     throw;
                 }
+                return false;
             }
         }
     }

@@ -76,7 +76,7 @@ namespace Notepad.ViewModels {
                 }
             }
 
-            renamingName = FolderName;
+            RenamingName = FolderName;
         }
 
         /// <summary>

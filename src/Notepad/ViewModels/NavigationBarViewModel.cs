@@ -89,7 +89,8 @@ namespace Notepad.ViewModels
             {
                 // The backing fields of the other two selections are set directly so that their
                 // setters do not run. Running them would reload notes again or show the password
-                // dialog.
+                // dialog. The folder being left writes its uploaded list first.
+                SaveUploadedState();
                 Set(nameof(SelectedFolder), ref selectedFolder, value);
                 if (value != null)
                 {
@@ -110,6 +111,7 @@ namespace Notepad.ViewModels
                 // If the password dialog is cancelled, the change is dropped and the current
                 // selection stays.
                 if (value && !CanOpenEncryption()) return;
+                SaveUploadedState();
                 Set(nameof(SelectedEncryption), ref selectedEncryption, value);
                 if (value)
                 {
@@ -126,6 +128,7 @@ namespace Notepad.ViewModels
             get => selectedRecycleBin;
             set
             {
+                SaveUploadedState();
                 Set(nameof(SelectedRecycleBin), ref selectedRecycleBin, value);
                 if (value)
                 {
@@ -372,15 +375,16 @@ namespace Notepad.ViewModels
                     if (document == null)
                     {
                         // A document is loaded once and then cached on the note. Later switches
-                        // reuse it, including any unsaved edits.
+                        // reuse it, including any unsaved edits. A note that fails to load stays
+                        // uncached and the editor stays disabled.
                         if (IsLocal)
                             document = LocalHelper.LoadXamlDocument(newSelectedNote.LocalFilePath);
                         else
                             document = CloudHelper.DownloadNote(newSelectedNote.DirName, newSelectedNote.NoteName);
                     }
 
-                    RichTextBox.IsEnabled = true;
-                    RichTextBox.Document = newSelectedNote.Document = document;
+                    RichTextBox.IsEnabled = document != null;
+                    RichTextBox.Document = (newSelectedNote.Document = document) ?? new FlowDocument();
                     RichTextBox.Focus();
                 }
                 else
@@ -440,7 +444,8 @@ namespace Notepad.ViewModels
 
         /// <summary>
         /// Uploads each note from its file on disk. Notes containing banned words are skipped, and
-        /// one prompt is shown at the end if any were skipped.
+        /// one prompt is shown at the end if any were skipped. Only notes that reach the cloud are
+        /// marked uploaded.
         /// </summary>
         public void BatchUpload()
         {
@@ -451,15 +456,20 @@ namespace Notepad.ViewModels
             loadingView.ContentRendered += new EventHandler((o, e) =>
             {
                 bool hasBadWord = false;
+                // The open note is saved first, so that its latest edits are what is uploaded.
+                SaveNote(SelectedNote);
                 foreach (var note in SelectedFolder.Notes)
                 {
                     FlowDocument doc = LocalHelper.LoadXamlDocument(note.LocalFilePath);
+                    if (doc == null)
+                        continue;
                     if (BadWordHelper.HasBadWord(new TextRange(doc.ContentStart, doc.ContentEnd).Text))
                     {
                         hasBadWord = true;
                         continue;
                     }
-                    CloudHelper.UploadNote(note.LocalFilePath);
+                    if (!CloudHelper.UploadNote(note.LocalFilePath))
+                        continue;
                     note.UploadedBefore = true;
                     note.Uploaded = true;
                 }
@@ -473,9 +483,8 @@ namespace Notepad.ViewModels
         public void SortNoteByTopMost()
         {
             List<NoteItemViewModel> notesList = Notes.ToList();
-            // Sorts pinned notes first. List.Sort is unstable, so the order within each group is
-            // not guaranteed.
-            notesList.Sort((n1, n2) => Convert.ToInt32(n2.TopMost) - Convert.ToInt32(n1.TopMost));
+            // Sorts pinned notes first. OrderByDescending is stable, so each group keeps its order.
+            notesList = notesList.OrderByDescending(n => n.TopMost).ToList();
             // A new collection is assigned, so any other holder of the old collection no longer
             // sees the new order.
             Notes = new ObservableCollection<NoteItemViewModel>(notesList);

@@ -65,7 +65,7 @@ namespace Notepad.ViewModels
                 }
             }
             // Resets the edit box to the actual name, whether or not the rename succeeded.
-            renamingName = NoteName;
+            RenamingName = NoteName;
         }
     }
 }

@@ -82,14 +82,14 @@ namespace Notepad.ViewModels
                     }
                     else
                     {
-                        // Moving a cloud note to the cloud bin needs membership. Without it, or
-                        // when the note is already in the bin, the cloud note is deleted outright.
+                        // Moving a cloud note to the cloud bin needs membership. Without it the cloud
+                        // note stays where it is. A note already in the bin is deleted outright.
                         bool isVip = !isRecycleBin;
                         if (isVip)
                             isVip = await PayManager.IsVipNowAsync(showPromptView: true, askLogin: true);
                         if (isVip)
                             CloudHelper.MoveNote(note.DirName, note.NoteName, ".RecycleBin", note.NoteName);
-                        else CloudHelper.DeleteNote(note.DirName, note.NoteName);
+                        else if (isRecycleBin) CloudHelper.DeleteNote(note.DirName, note.NoteName);
                     }
                 }
             }
@@ -144,6 +144,8 @@ namespace Notepad.ViewModels
                     note.Uploaded = await Task.Run(() =>
                     {
                         FlowDocument _Default = LocalHelper.LoadXamlDocument(note.LocalFilePath);
+                        if (_Default == null)
+                            return false;
                         if (BadWordHelper.HasBadWord(new TextRange(_Default.ContentStart, _Default.ContentEnd).Text))
                         {
                             CamoryHelper.UploadInfo("上传云端", "null", "null", "null", "null", "违规");
@@ -168,9 +170,9 @@ namespace Notepad.ViewModels
             {
                 if (await PayManager.IsVipNowAsync(showPromptView: true, askLogin: true))
                 {
-                    // Writes the document cached on the note. This is only filled in after the
-                    // note has been opened in the editor.
-                    LocalHelper.SaveXamlDocument(note.Document, note.LocalFilePath);
+                    // Writes the document cached on the note, or fetches it from the cloud when the
+                    // note has not been opened in the editor.
+                    LocalHelper.SaveXamlDocument(note.Document ?? CloudHelper.DownloadNote(note.DirName, note.NoteName), note.LocalFilePath);
                     await CamoryHelper.UploadInfo("下载到本地", "null", "null", "null", "null", "");
                 }
             }

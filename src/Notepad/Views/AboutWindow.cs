@@ -61,7 +61,7 @@ namespace Notepad.Views
             get
             {
                 var langTag = LanguageHelper.SelectedRegionCode == "zh-CN" ? "cn" : "en";
-                var address = $"https://www.vendor-apps.example/protocol/recorder/protocol_{langTag}.html";
+                var address = $"https://www.vendor-apps.example/protocol/note/protocol_{langTag}.html";
                 return address;
             }
         }

@@ -54,8 +54,8 @@ namespace Notepad.Views
             {
                 // If storing the password or prompt throws, DialogResult stays unset and the
                 // dialog stays open.
-                ConfigHelper.EncryptionPassword = txtPassword1.Text;
-                ConfigHelper.EncryptionPasswordPrompt = txtPrompt.Text;
+                ConfigHelper.EncryptionPassword = txtPassword1.Text.Trim();
+                ConfigHelper.EncryptionPasswordPrompt = txtPrompt.Text.Trim();
             }
             catch
             {
@@ -66,7 +66,7 @@ namespace Notepad.Views
         }
 
         /// <summary>
-        /// Writes the trimmed text back into each box, so " abc" and "abc" match. OK needs a
+        /// Compares the trimmed texts, so " abc" and "abc" match; OK stores them trimmed. OK needs a
         /// non-empty password, an equal confirmation and a non-empty prompt.
         /// </summary>
         private void EqualPassword(object sender, System.Windows.Controls.TextChangedEventArgs e)
@@ -75,9 +75,6 @@ namespace Notepad.Views
             var confirm = txtPassword2.Text.Trim();
             var prompt = txtPrompt.Text.Trim();
 
-            txtPassword1.Text = length;
-            txtPassword2.Text = confirm;
-            txtPrompt.Text = prompt;
             btnOK.IsEnabled = length.Length > 0 && length.Equals(confirm) && prompt.Length > 0;
         }
 

@@ -16,8 +16,8 @@ namespace Notepad.Views
 
         /// <summary>
         /// Within 4 units of an edge the cursor shows the resize direction: diagonal at corners,
-        /// horizontal or vertical on sides. Width and Height must be set, as NaN never compares
-        /// true.
+        /// horizontal or vertical on sides; elsewhere the default cursor. Width and Height must be
+        /// set, as NaN never compares true.
         /// </summary>
         protected override void OnMouseMove(MouseEventArgs e)
         {
@@ -53,6 +53,10 @@ namespace Notepad.Views
             }else if(pt.Y <= 4 || pt.Y >= Height - 4)
             {
                 Cursor = Cursors.SizeNS;
+            }
+            else
+            {
+                Cursor = null;
             }
         }
     }

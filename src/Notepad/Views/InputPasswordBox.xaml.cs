@@ -12,9 +12,9 @@ namespace Notepad.Views
         private bool firstError = false;
         private bool lastError = false;
         /// <summary>
-        /// Starts as Results.OK, the enum's first member, until a button sets it.
+        /// Starts as Results.Cancel, so closing the dialog without a button is no success.
         /// </summary>
-        public Results Result { get; set; }
+        public Results Result { get; set; } = Results.Cancel;
         /// <summary>
         /// Counts OK clicks: the first sets FirstError, every later one LastError.
         /// </summary>

@@ -84,10 +84,13 @@ namespace Notepad.Views
             {
                 var createButton = Helpers.UIChildFinder.FindVisualChild<Button>(this);                
                 // CreateNew is raised with null sender and args, so a handler cannot tell which
-                // header raised it.
-                createButton.Click += (a, b) => { CreateNew?.Invoke(null, null); };
+                // header raised it. The handler is removed first, so a second Loaded adds no copy.
+                createButton.Click -= CreateButtonClick;
+                createButton.Click += CreateButtonClick;
             };
         }
+
+        private void CreateButtonClick(object sender, System.Windows.RoutedEventArgs e) => CreateNew?.Invoke(null, null);
 
         public bool CreateNewable
         {
