@@ -115,18 +115,18 @@ namespace Notepad.Models
         public static List<string> LoadFolderNames()
         {
             var folderNames = new List<string>();
-            var marker = RootDirName + "/";
+            var prefix = RootDirName + "/";
             string delimiter = "";
             int limit = 1000;
             string startMarker = "";
-            var list = bucketManager.ListFiles(Bucket, marker, delimiter, limit, startMarker);
+            var list = bucketManager.ListFiles(Bucket, prefix, delimiter, limit, startMarker);
             if (list.Code == 200)
             {
                 if (list.Result != null)
                 {
                     foreach (var item in list.Result.Items)
                     {
-                        var left = item.Key.Substring(marker.Length);
+                        var left = item.Key.Substring(prefix.Length);
                         var folder = left.Substring(0, left.IndexOf("/"));
                         if (!folderNames.Contains(folder))
                         {
@@ -144,25 +144,24 @@ namespace Notepad.Models
         /// </summary>
         public static List<string> LoadNoteNames(string dirName)
         {
-            var noteName = new List<string>();
-            var marker = RootDirName + "/" + dirName + "/";
+            var noteNames = new List<string>();
+            var prefix = RootDirName + "/" + dirName + "/";
             string delimiter = "";
             int limit = 1000;
             string startMarker = "";
-            var list = bucketManager.ListFiles(Bucket, marker, delimiter, limit, startMarker);
+            var list = bucketManager.ListFiles(Bucket, prefix, delimiter, limit, startMarker);
             if (list.Code == 200)
             {
                 if (list.Result != null)
                 {
                     foreach (var item in list.Result.Items)
                     {
-                        var noteNameWithExt = Path.GetFileNameWithoutExtension(item.Key);
-                        noteName.Add(noteNameWithExt);
+                        noteNames.Add(Path.GetFileNameWithoutExtension(item.Key));
                     }
                 }
             }
 
-            return noteName;
+            return noteNames;
         }
 
         /// <summary>

@@ -33,19 +33,19 @@ namespace Notepad.Models
         }
 
         /// <summary>
-        /// The newKey folder is used only when it exists and holds at least one entry. Otherwise
-        /// the oldKey folder is created if needed and returned.
+        /// The older WMNodePad folder is used only when it exists and holds at least one entry.
+        /// Otherwise the WMNotepad folder is created if needed and returned.
         /// </summary>
         private static string GetRootDirPath()
         {
 
-            const string newKey = "WMNodePad";
-            const string oldKey = "WMNotepad";
+            const string olderDirName = "WMNodePad";
+            const string dirName = "WMNotepad";
 
             var docPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            var path = Path.Combine(docPath, newKey);
+            var path = Path.Combine(docPath, olderDirName);
             if (Directory.Exists(path) && Directory.GetFileSystemEntries(path).Length > 0) return path;
-            path = Path.Combine(docPath, oldKey);
+            path = Path.Combine(docPath, dirName);
             Directory.CreateDirectory(path);
             return path;
         }

@@ -91,13 +91,13 @@ namespace Notepad.Modes
             try
             {
                 string noteDirPath = NoteDirPath;
-                string ads = Application.Current.FindResource("MemoRandum").ToString();
+                string memorandum = Application.Current.FindResource("MemoRandum").ToString();
                 string note = Application.Current.FindResource("Note").ToString();
                 string welcome = Application.Current.FindResource("Welcome").ToString();
-                string dj1Dirpath = Path.Combine(noteDirPath, ads);
-                Directory.CreateDirectory(dj1Dirpath);
+                string memorandumDirPath = Path.Combine(noteDirPath, memorandum);
+                Directory.CreateDirectory(memorandumDirPath);
                 FlowDocument document = new FlowDocument();
-                string filePath = Path.Combine(dj1Dirpath, $"{note}1.xaml");
+                string filePath = Path.Combine(memorandumDirPath, $"{note}1.xaml");
                 Paragraph paragraph = new Paragraph { TextAlignment = TextAlignment.Center, FontSize = 14 };
                 Run run = new Run(welcome);
                 paragraph.Inlines.Add(run);

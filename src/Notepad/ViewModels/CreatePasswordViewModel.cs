@@ -41,7 +41,7 @@ namespace Notepad.ViewModels {
             get => passwordPrompt;
             set {
                 Set(nameof(PasswordPrompt), ref passwordPrompt, value);
-                RaisePropertyChanged(nameof(PasswordPrpmptIsEmpty));
+                RaisePropertyChanged(nameof(PasswordPromptIsEmpty));
                 RaisePropertyChanged(nameof(CanConfirm));
             }
         }
@@ -50,9 +50,9 @@ namespace Notepad.ViewModels {
 
         public bool ConfirmPasswordIsEmpty => string.IsNullOrEmpty(ConfirmPassword);
 
-        public bool PasswordPrpmptIsEmpty => string.IsNullOrEmpty(PasswordPrompt);
+        public bool PasswordPromptIsEmpty => string.IsNullOrEmpty(PasswordPrompt);
 
-        public bool CanConfirm => !InputPasswordIsEmpty && InputPassword == ConfirmPassword && !PasswordPrpmptIsEmpty;
+        public bool CanConfirm => !InputPasswordIsEmpty && InputPassword == ConfirmPassword && !PasswordPromptIsEmpty;
 
         /// <summary>
         /// 取消命令

@@ -52,14 +52,14 @@ namespace Notepad.ViewModels {
         }
 
         private void Confirm() {
-            var v = InputPassword == Modes.ConfigHelper.EncryptionPassword;
+            var isMatch = InputPassword == Modes.ConfigHelper.EncryptionPassword;
             if (!confirmClicked) {
-                FirstError = !v;
+                FirstError = !isMatch;
             } else {
-                LastError = !v;
+                LastError = !isMatch;
             }
             confirmClicked = true;
-            if (v) {
+            if (isMatch) {
                 CloseAction?.Invoke(true);
             }
         }

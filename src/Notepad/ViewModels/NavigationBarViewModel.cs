@@ -36,7 +36,7 @@ namespace Notepad.ViewModels
         /// Stays true for the rest of the session once a password dialog succeeds, so the password
         /// is asked for only once.
         /// </summary>
-        private bool EncrytionOpened = false;
+        private bool EncryptionOpened = false;
         private bool isLocal = true;
 
         #endregion
@@ -222,14 +222,14 @@ namespace Notepad.ViewModels
         /// </summary>
         private bool CanOpenEncryption()
         {
-            if (EncrytionOpened)
+            if (EncryptionOpened)
                 return true;
 
             bool res;
             if (string.IsNullOrEmpty(Modes.ConfigHelper.EncryptionPassword))
                 res = new CreatePasswordView().ShowDialog().Value;
             else res = new InputPasswordView().ShowDialog().Value;
-            EncrytionOpened = res;
+            EncryptionOpened = res;
             return res;
         }
 

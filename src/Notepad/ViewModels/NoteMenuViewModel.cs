@@ -115,13 +115,13 @@ namespace Notepad.ViewModels
             {
                 note.TopMost = !note.TopMost;
 
-                var tmpViewModel = UIChildFinder.FindVisualChild<NavigationBarView>(Application.Current.MainWindow).DataContext as NavigationBarViewModel;
+                var navigationVM = UIChildFinder.FindVisualChild<NavigationBarView>(Application.Current.MainWindow).DataContext as NavigationBarViewModel;
                 // The order and the pinned list are taken from the navigation bar's notes, which
                 // are assumed to be the folder this note is in.
-                tmpViewModel.SortNoteByTopMost();
+                navigationVM.SortNoteByTopMost();
                 string dirPath = Path.GetDirectoryName(note.LocalFilePath);
                 List<string> fileNames = new List<string>();
-                foreach (var item in tmpViewModel.Notes)
+                foreach (var item in navigationVM.Notes)
                 {
                     if (item.TopMost)
                         fileNames.Add(item.NoteName);
@@ -143,10 +143,10 @@ namespace Notepad.ViewModels
                     // prompt is sent back to the UI thread.
                     note.Uploaded = await Task.Run(() =>
                     {
-                        FlowDocument _Default = LocalHelper.LoadXamlDocument(note.LocalFilePath);
-                        if (_Default == null)
+                        FlowDocument document = LocalHelper.LoadXamlDocument(note.LocalFilePath);
+                        if (document == null)
                             return false;
-                        if (BadWordHelper.HasBadWord(new TextRange(_Default.ContentStart, _Default.ContentEnd).Text))
+                        if (BadWordHelper.HasBadWord(new TextRange(document.ContentStart, document.ContentEnd).Text))
                         {
                             CamoryHelper.UploadInfo("上传云端", "null", "null", "null", "null", "违规");
                             App.Current.Dispatcher.Invoke(() =>

@@ -71,11 +71,11 @@ namespace Notepad.Views
         /// </summary>
         private void EqualPassword(object sender, System.Windows.Controls.TextChangedEventArgs e)
         {
-            var length = txtPassword1.Text.Trim();
+            var password = txtPassword1.Text.Trim();
             var confirm = txtPassword2.Text.Trim();
             var prompt = txtPrompt.Text.Trim();
 
-            btnOK.IsEnabled = length.Length > 0 && length.Equals(confirm) && prompt.Length > 0;
+            btnOK.IsEnabled = password.Length > 0 && password.Equals(confirm) && prompt.Length > 0;
         }
 
         /// <summary>

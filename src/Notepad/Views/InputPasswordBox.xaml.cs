@@ -18,7 +18,7 @@ namespace Notepad.Views
         /// <summary>
         /// Counts OK clicks: the first sets FirstError, every later one LastError.
         /// </summary>
-        private int ClickTime = 0;
+        private int ClickCount = 0;
         public bool FirstError
         {
             get
@@ -64,7 +64,7 @@ namespace Notepad.Views
 
         private void ClickOK(object sender, RoutedEventArgs e)
         {
-            ClickTime++;
+            ClickCount++;
             // Trimmed and written back before comparing, so surrounding spaces never count.
             var pswd = txtPassword.Text.Trim();
             txtPassword.Text = pswd;
@@ -78,7 +78,7 @@ namespace Notepad.Views
             }
             // From the second click on, FirstError keeps its last value, so both messages can show
             // together.
-            if (ClickTime == 1)
+            if (ClickCount == 1)
                 FirstError = !isMatch;
             else
                 LastError = !isMatch;
