@@ -166,8 +166,8 @@ namespace Notepad.ViewModels
             var dirs = dirInfo.GetDirectories().OrderBy(d => d.CreationTime).Reverse();
             foreach (var dir in dirs)
             {
-                if (dir.Name.Equals(".Encryption", StringComparison.OrdinalIgnoreCase)
-                    || dir.Name.Equals(".RecycleBin", StringComparison.OrdinalIgnoreCase))
+                if (dir.Name.Equals(LocalHelper.EncryptionDirName, StringComparison.OrdinalIgnoreCase)
+                    || dir.Name.Equals(LocalHelper.RecycleBinDirName, StringComparison.OrdinalIgnoreCase))
                     continue;
 
                 var folder = new FolderItemViewModel() { FolderName = dir.Name, RenamingName = dir.Name, IsLocal = true };
@@ -248,7 +248,7 @@ namespace Notepad.ViewModels
         {
             string dirName;
             if (SelectedEncryption)
-                dirName = ".Encryption";
+                dirName = LocalHelper.EncryptionDirName;
             else dirName = SelectedFolder?.FolderName;
             var name = System.IO.Path.GetFileNameWithoutExtension(LocalHelper.CreateNewNotePath(dirName));
 
@@ -296,8 +296,8 @@ namespace Notepad.ViewModels
             var dirs = CloudHelper.LoadFolderNames();
             foreach (var dir in dirs)
             {
-                if (dir.Equals(".Encryption", StringComparison.OrdinalIgnoreCase)
-                    || dir.Equals(".RecycleBin", StringComparison.OrdinalIgnoreCase))
+                if (dir.Equals(LocalHelper.EncryptionDirName, StringComparison.OrdinalIgnoreCase)
+                    || dir.Equals(LocalHelper.RecycleBinDirName, StringComparison.OrdinalIgnoreCase))
                     continue;
 
                 var folder = new FolderItemViewModel() { FolderName = dir, RenamingName = dir, IsLocal = false };
@@ -341,9 +341,9 @@ namespace Notepad.ViewModels
             string dirName;
 
             if (SelectedEncryption)
-                dirName = ".Encryption";
+                dirName = LocalHelper.EncryptionDirName;
             else if (SelectedRecycleBin)
-                dirName = ".RecycleBin";
+                dirName = LocalHelper.RecycleBinDirName;
             else dirName = SelectedFolder?.FolderName;
             if (string.IsNullOrWhiteSpace(dirName)) return;
 

@@ -68,7 +68,7 @@ namespace Notepad.ViewModels
             {
                 // A note outside the bin is moved into the bin. A note already in the bin is
                 // deleted for good.
-                bool isRecycleBin = note.DirName.Equals(".RecycleBin", System.StringComparison.OrdinalIgnoreCase);
+                bool isRecycleBin = note.DirName.Equals(LocalHelper.RecycleBinDirName, System.StringComparison.OrdinalIgnoreCase);
                 var key = isRecycleBin ? "DeleteNote" : "RemoveNote";
                 if (DeleteMsgBox.Show(Application.Current.MainWindow, (string)Application.Current.FindResource(key + "Title"), (string)Application.Current.FindResource(key + "Description")))
                 {
@@ -88,7 +88,7 @@ namespace Notepad.ViewModels
                         if (isVip)
                             isVip = await PayManager.IsVipNowAsync(showPromptView: true, askLogin: true);
                         if (isVip)
-                            CloudHelper.MoveNote(note.DirName, note.NoteName, ".RecycleBin", note.NoteName);
+                            CloudHelper.MoveNote(note.DirName, note.NoteName, LocalHelper.RecycleBinDirName, note.NoteName);
                         else if (isRecycleBin) CloudHelper.DeleteNote(note.DirName, note.NoteName);
                     }
                 }
@@ -228,8 +228,8 @@ namespace Notepad.ViewModels
                 foreach (var name in dirNames)
                 {
                     if (name.Equals(note.DirName, System.StringComparison.OrdinalIgnoreCase)
-                        || name.Equals(".Encryption", System.StringComparison.OrdinalIgnoreCase)
-                        || name.Equals(".RecycleBin", System.StringComparison.OrdinalIgnoreCase))
+                        || name.Equals(LocalHelper.EncryptionDirName, System.StringComparison.OrdinalIgnoreCase)
+                        || name.Equals(LocalHelper.RecycleBinDirName, System.StringComparison.OrdinalIgnoreCase))
                         continue;
 
                     MoveToItems.Add(name);
