@@ -18,9 +18,9 @@ namespace Helpers
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(obj); i++)
             {
                 DependencyObject child = VisualTreeHelper.GetChild(obj, i);
-                if (child != null && child is UIChild)
+                if (child is UIChild found)
                 {
-                    return child as UIChild;
+                    return found;
                 }
 
                 UIChild childOfChild = FindVisualChild<UIChild>(child);
@@ -84,9 +84,8 @@ namespace Helpers
         /// <param name="culture">区域名称</param>
         public object Convert(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            if (value is double)
+            if (value is double doubleValue)
             {
-                double doubleValue = (double)value;
                 return (doubleValue * 100.0).ToString() + "%";
             }
             throw new System.ArgumentException("value");
@@ -95,7 +94,7 @@ namespace Helpers
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             string text = value as string;
-            if (text != null && text?.EndsWith("%") == true)
+            if (text?.EndsWith("%") == true)
             {
                 text = text.Substring(0, text.Length - 1);
                 if (double.TryParse(text, out double doubleValue))

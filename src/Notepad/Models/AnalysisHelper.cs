@@ -42,19 +42,19 @@ namespace Notepad.Models
             //异常捕捉
             Application.Current.DispatcherUnhandledException += (sender, e) =>
             {
-                ReportException(e.Exception, $"捕获线程内未处理异常");
+                ReportException(e.Exception, "捕获线程内未处理异常");
                 e.Handled = true;
             };
 
             TaskScheduler.UnobservedTaskException += (sender, e) =>
             {
-                ReportException(e.Exception, $"捕获Task线程内未处理异常");
+                ReportException(e.Exception, "捕获Task线程内未处理异常");
                 e.SetObserved();
             };
 
             AppDomain.CurrentDomain.UnhandledException += (sender, e) =>
             {
-                string info = $"捕获非UI线程未处理异常";
+                string info = "捕获非UI线程未处理异常";
                 if (e.IsTerminating)
                 {
                     info += "\r\n程序发生致命错误，将终止";

@@ -72,12 +72,7 @@ namespace Notepad.Models
             var token = Auth.CreateUploadToken(mac, policy.ToJsonString());
             var upload = new FormUploader(config);
             HttpResult result = upload.UploadFile(localFilePath, key, token, null);
-            if (result.Code == 200)
-            {
-                return true;
-            }
-
-            return false;
+            return result.Code == 200;
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace Notepad.ViewModels
                     {
                         path = System.IO.Path.Combine(LocalHelper.RootDirPath, dirName, note.NoteName);
                         if (i > 0)
-                            path += i.ToString();
+                            path += i;
                         path += ".xaml";
                         i++;
                     }

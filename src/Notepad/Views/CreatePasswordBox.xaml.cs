@@ -27,7 +27,7 @@ namespace Notepad.Views
             }
         }
 
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public CreatePasswordBox()
         {

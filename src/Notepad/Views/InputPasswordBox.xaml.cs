@@ -47,7 +47,7 @@ namespace Notepad.Views
         /// <summary>
         /// Raised for FirstError and LastError, which the XAML binds to show the error texts.
         /// </summary>
-        public new event PropertyChangedEventHandler PropertyChanged;
+        public event PropertyChangedEventHandler PropertyChanged;
 
         public InputPasswordBox()
         {
