@@ -8,7 +8,7 @@ using Xunit;
 namespace Notepad.Tests
 {
     /// <summary>
-    /// The cloud jobs through CloudHelper, against the object store stand-in in a temporary folder.
+    /// Cloud notes and notebooks through CloudHelper, against the object store stand-in in a temporary folder.
     /// </summary>
     public class CloudNotesTests : IDisposable
     {
